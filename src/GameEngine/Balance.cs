@@ -39,9 +39,9 @@ namespace GameEngine
             for (int i = 0; i < settings.Length; i++)
             {
                 choice.Add((int)settings[i].Type, settings[i].Chance);
-                // Only types from n1 to n7 by enum value feed GetNumber, so it never returns a
+                // Only types from Num1 to Num7 by enum value feed GetNumber, so it never returns a
                 // lock or bomb.
-                if ((int)settings[i].Type >= (int)BoxType.n1 && (int)settings[i].Type <= (int)BoxType.n7)
+                if ((int)settings[i].Type >= (int)BoxType.Num1 && (int)settings[i].Type <= (int)BoxType.Num7)
                     choiceNumber.Add((int)settings[i].Type, settings[i].Chance);
             }
         }

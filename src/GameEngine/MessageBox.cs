@@ -50,7 +50,7 @@ namespace GameEngine
         /// </summary>
         private string EscapeURL(string url)
         {
-            return WWW.EscapeURL(url).Replace("+", "%20").Replace("[99ff00]", string.Empty).Replace("[-]", string.Empty).Replace("[ff0000]", string.Empty);
+            return WWW.EscapeURL(url.Replace("[99ff00]", string.Empty).Replace("[-]", string.Empty).Replace("[ff0000]", string.Empty)).Replace("+", "%20");
         }
     }
 }

@@ -29,9 +29,14 @@ namespace GameEngine
             for (int i = 0; i < Buttons.Length; i++)
             {
                 Buttons[i].Init(false, "----", string.Empty, this);
+
+                // A pack is sold once the store has loaded its product.
+                IAPProduct product;
+                if (IAPManager.Store.TryGetProduct(Buttons[i].Key, out product))
+                    Buttons[i].Init(true, product.priceString, product.iso, this);
             }
 
-            AdsButton.Init(false, this);
+            AdsButton.Init(Ads.IsRewardedReady(), this);
 
             SubmitButton.SetActive(false);
             WaitObject.SetActive(false);
