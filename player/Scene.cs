@@ -37,7 +37,7 @@ namespace ConsolePlayer
         public GameObject MessageOk, MessageMail;
         public StoreCtrl Store;
         public GameObject StoreClose;
-        public SliderAnimate WaitProgress;
+        public SliderAnimate ChargeBar;
         public UILabel Fps, Version;
         public Camera Viewport;
 
@@ -157,6 +157,8 @@ namespace ConsolePlayer
 
             Interface.PointBox = Make("PointBox", view.transform).transform;
             Interface.PointBox.localPosition = new Vector3(3 * CellSize, -650);
+            ChargeBar = Interface.PointBox.gameObject.AddComponent<SliderAnimate>();
+            ChargeBar.slider = Interface.PointBox.gameObject.AddComponent<UISlider>();
             Interface.Points = new GameObject[5];
             Game.PointTargets = new Transform[5];
             for (int i = 0; i < 5; i++)
@@ -211,8 +213,6 @@ namespace ConsolePlayer
             Store.SupportCode.onChange = Store.OnCodeChange;
             Store.SubmitButton = Button("Submit", store.transform, Store.OnCodeSubmit);
             Store.WaitObject = Make("Wait", store.transform);
-            WaitProgress = Store.WaitObject.AddComponent<SliderAnimate>();
-            WaitProgress.slider = Store.WaitObject.AddComponent<UISlider>();
             StoreClose = Button("Close", store.transform, () => store.SetActive(false));
 
             var gameOver = Window("GameOver", ui.transform);

@@ -20,6 +20,10 @@ namespace GameEngine.Tweens
             float time = Time.time;
             float deltaTime = Time.deltaTime;
 
+            // A Stop made before this Update has already cleared both lists; only one made during
+            // it may cut its loops short.
+            _stop = false;
+
             //Движение
             if (_updateAnimation && delayed.Count > 0)
             {

@@ -18,7 +18,7 @@ namespace GameEngine.DataBase.Promo
 			string[] strCodes = null;
 
 			if(data != string.Empty)
-				strCodes = data.Split(';');
+				strCodes = data.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 			else
 				strCodes = new string[0];
 
