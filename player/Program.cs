@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 namespace ConsolePlayer
@@ -28,7 +27,14 @@ namespace ConsolePlayer
             while (!player.Quit && (line = Console.ReadLine()) != null)
             {
                 Console.WriteLine("> " + line);
-                Console.Write(player.Run(line));
+                try
+                {
+                    Console.Write(player.Run(line));
+                }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentException)
+                {
+                    Console.WriteLine("bad command: " + e.Message);
+                }
             }
             if (!player.Quit) player.Run("quit");
         }

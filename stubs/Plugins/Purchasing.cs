@@ -28,15 +28,10 @@ namespace UnityEngine.Purchasing
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
 
-    /// <summary>A product's id in each store, by store name.</summary>
+    /// <summary>A product's id in each store. The stand-in store sells by the product's own id.</summary>
     public class IDs
     {
-        internal readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-
-        public void Add(string id, params string[] stores)
-        {
-            foreach (var store in stores) ids[store] = id;
-        }
+        public void Add(string id, params string[] stores) { }
     }
 
     public interface IExtensionProvider { }
@@ -139,8 +134,7 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(string productId)
             {
                 var product = products.WithID(productId);
-                if (product == null) listener.OnPurchaseFailed(new Product { definition = new ProductDefinition { id = productId } }, PurchaseFailureReason.ProductUnavailable);
-                else if (!StandInStore.Paid) listener.OnPurchaseFailed(product, StandInStore.Failure);
+                if (!StandInStore.Paid) listener.OnPurchaseFailed(product, StandInStore.Failure);
                 else
                 {
                     product.transactionID = Guid.NewGuid().ToString("N");
