@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { }
-        public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Clone(original, parent); }
     }
 
