@@ -174,8 +174,13 @@ namespace Tests
             Assert.Equal(0, alpha.alpha);
             GameAnimator.Delay(0.1f, () => order.Add("stopped"));
             GameAnimator.Stop();
+
+            // After a Stop outside Update, each new animation runs once; one queued by a start
+            // callback when every waiting one was due still plays.
+            GameAnimator.Delay(0, () => order.Add("a"));
+            GameAnimator.Delay(0, () => order.Add("b")).SetOnStart(() => GameAnimator.Delay(0, () => order.Add("queued")));
             Run(0.3f);
-            Assert.Equal(4, order.Count);
+            Assert.Equal(new[] { "a", "b", "queued" }, order.Skip(4).OrderBy(x => x));
         }
 
         class Event : IStateMachineEvent { }

@@ -101,7 +101,8 @@ namespace GameEngine
             {
                 if (Ads.ShowInterstitial())
                 {
-                    if (StartedCounter.value == 0)
+                    // Start has already counted this launch, so a first run reads 1.
+                    if (StartedCounter.value == 1)
                     {
                         // The next interstitial comes after 600 s on a first run, 300 s while
                         // fewer than 5 launches are counted, otherwise 200 s. If none was shown,

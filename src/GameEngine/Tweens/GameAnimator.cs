@@ -50,8 +50,9 @@ namespace GameEngine.Tweens
                         active.Add(delayed[i]);
                         delayed[i].Start();
 
-                        // Every entry was due, so the whole list has started.
-                        if (i == j - 1) delayed.Clear();
+                        // Every entry was due, so the whole list has started; entries that a start
+                        // callback queued past it stay. A Stop from that callback has cleared it.
+                        if (i == j - 1 && !_stop) delayed.RemoveRange(0, j);
                     }
                     else
                     {

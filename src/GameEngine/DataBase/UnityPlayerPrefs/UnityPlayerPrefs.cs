@@ -88,8 +88,9 @@ namespace GameEngine.DataBase.UnityPlayerPrefs
 			uv = (short)(val ^ secret);
 			
 			// Low half holds val XOR secret, high half holds val XOR short.MaxValue; for 0 the
-			// high half is 0x7FFF.
-			return (int)uv + (((int)ov)<< (sizeof(short)*8));
+			// high half is 0x7FFF. The low half is added unsigned, so that a negative one leaves
+			// the high half as it is.
+			return (int)(ushort)uv + (((int)ov)<< (sizeof(short)*8));
 		}
 	}
 }
