@@ -154,23 +154,21 @@ namespace GameEngine
         {
             // Search in rows
             List<Box> ret = new List<Box>();
-            for (int c = 0; c < 7; c++)
+            for (int r = 0; r < 7; r++)
             {
                 int count = 0;
-                for (int r = 0; r < 7; r++)
+                for (int c = 0; c < 7; c++)
                 {
-                    // The indices are swapped here on purpose: the outer c walks rows and r walks
-                    // columns, so this pass counts along a row.
-                    if (boxes[r, c] != null)
+                    if (boxes[c, r] != null)
                         count++;
                 }
-                for (int r = 0; r < 7; r++)
+                for (int c = 0; c < 7; c++)
                 {
-                    if (boxes[r, c] != null && !ret.Contains(boxes[r, c]))
+                    if (boxes[c, r] != null && !ret.Contains(boxes[c, r]))
                     {
-                        if ((boxes[r, c].Number == count && !boxes[r, c].IsBlocked) || boxes[r, c].IsBomb)
+                        if ((boxes[c, r].Number == count && !boxes[c, r].IsBlocked) || boxes[c, r].IsBomb)
                         {
-                            ret.Add(boxes[r, c]);
+                            ret.Add(boxes[c, r]);
                         }
                     }
                 }

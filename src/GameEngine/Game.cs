@@ -450,15 +450,13 @@ namespace GameEngine
             if (moves == 0)
             {
                 moves = C_MAX_MOVES;
-                for (int r = 6; r >= 0; r--)
+                for (int c = 6; c >= 0; c--)
                 {
-                    for (int c = 0; c < 7; c++)
+                    for (int r = 0; r < 7; r++)
                     {
-                        // Note the swapped names: the outer r is used as the column, and the inner
-                        // c as the row.
-                        if (desk.Get(r, c) != null)
+                        if (desk.Get(c, r) != null)
                         {
-                            if (!PushBox(r, desk.Get(r, c), 0.05f * (7 - r)))
+                            if (!PushBox(c, desk.Get(c, r), 0.05f * (7 - c)))
                             {
                                 Debug.Log("GameOver");
                                 Battle.value = string.Empty;
@@ -477,7 +475,7 @@ namespace GameEngine
                     }
                     Box box = CreateBox();
                     box.SetBlocked();
-                    PushBox(r, box, 0.1f + 0.05f * (7 - r));
+                    PushBox(c, box, 0.1f + 0.05f * (7 - c));
                 }
                 Interface.UnBlockButtonBomb();
                 _bombUsed = false;
