@@ -122,19 +122,19 @@ namespace GameEngine
                 for (int y = 0; y < 7; y++)
                 {
                     int val = map[offset + x * 7 + y];
-                    if (val != 0)
+                    if (val != (int)BoxType.Empty)
                     {
                         var box = pool.Get(true).GetComponent<Box>();
-                        if (val <= 7)
+                        if (val <= (int)BoxType.Num7)
                         {
                             box.SetNumber(val);
                         }
-                        else if (val == 8)
+                        else if (val == (int)BoxType.Block)
                         {
                             box.SetNumber(balance.GetNumber());
                             box.SetBlocked();
                         }
-                        else if (val == 10)
+                        else if (val == (int)BoxType.BlockBroke)
                         {
                             box.SetNumber(balance.GetNumber());
                             box.SetBrokeBlocked();
