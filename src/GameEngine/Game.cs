@@ -253,7 +253,7 @@ namespace GameEngine
             updateBoxCount ++;
             // OnBoxDropped waits 0.5 s and then calls CheckBoxLine, which undoes the increment
             // made here.
-            var animation = GameAnimator.Move(box.Transform, new Vector3(col * CellSize, 450 - r * CellSize), t * 0.04f).SetOnComplete(OnBoxDropped).SetOnComplete(box.OnBoxDrop);
+            var animation = GameAnimator.Move(box.Transform, new Vector3(col * CellSize, Desk.DESK_DELTA_POSITION - r * CellSize), t * 0.04f).SetOnComplete(OnBoxDropped).SetOnComplete(box.OnBoxDrop);
             if (delay > 0)
             {
                 animation.SetDelay(delay);
@@ -544,19 +544,19 @@ namespace GameEngine
 
             int box = map[51];
                 
-            if (box == 8)
+            if (box == (int)BoxType.Block)
             {
                 _nextBox.SetBlocked();
             }
-            else if (box == 10)
+            else if (box == (int)BoxType.BlockBroke)
             {
                 _nextBox.SetBrokeBlocked();
             }
-            else if (box == 9)
+            else if (box == (int)BoxType.Bomb)
             {
                 _nextBox.SetBomb();
             }
-            else if (box != 0)
+            else if (box != (int)BoxType.Empty)
             {
                 _nextBox.SetNumber(box);
             }
