@@ -640,7 +640,7 @@ namespace GameEngine
                     box.SetBlocked();
                     box.Transform.localPosition = colomnStartDropPos[c];
                     box.Alpha.alpha = 0;
-                    var animation = GameAnimator.Move(box.Transform, desk.Position(c, r), r * 0.04f).SetOnStart(box.OnShow).SetDelay(delay + (6 - r) * 0.2f);
+                    GameAnimator.Move(box.Transform, desk.Position(c, r), r * 0.04f).SetOnStart(box.OnShow).SetDelay(delay + (6 - r) * 0.2f);
                     desk.Add(box, c, r);
                 }
             }

@@ -16,10 +16,9 @@ namespace GameEngine
         /// </summary>
         public static void Show(bool restart, int score, int bestscore, int usedbombs, int gametime)
         {
-            var time = gametime;
-            int h = time / (60 * 60);
-            int m = ( time - h * 60 * 60) / 60;
-            int s = time - h * 60 * 60 - m * 60;
+            int h = gametime / (60 * 60);
+            int m = ( gametime - h * 60 * 60) / 60;
+            int s = gametime - h * 60 * 60 - m * 60;
             GameOverWindow window = UI.ShowWindow<GameOverWindow>("GameOver", false);
             window.Title.text = restart ? "NEW GAME?" : "GAME OVER";
             window.Score.text = score.ToString();
