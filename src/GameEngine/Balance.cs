@@ -41,7 +41,7 @@ namespace GameEngine
                 choice.Add((int)settings[i].Type, settings[i].Chance);
                 // Only types from Num1 to Num7 by enum value feed GetNumber, so it never returns a
                 // lock or bomb.
-                if ((int)settings[i].Type >= (int)BoxType.Num1 && (int)settings[i].Type <= (int)BoxType.Num7)
+                if (settings[i].Type >= BoxType.Num1 && settings[i].Type <= BoxType.Num7)
                     choiceNumber.Add((int)settings[i].Type, settings[i].Chance);
             }
         }
