@@ -160,9 +160,9 @@ namespace ConsolePlayer
             var s = Scene;
             var ui = s.Interface;
             var sb = new StringBuilder();
-            int moves = (int)Math.Round(s.Moves.value * 10);
+            int moves = (int)Math.Round(s.Moves.value * Game.C_MAX_MOVES);
             sb.AppendFormat("score {0}  bombs {1}  moves {2}  charge {3}  bomb button {4}  sound {5}\n", ui.Score.text, ui.Bombs.text,
-                new string('#', moves) + new string('-', 10 - moves), string.Concat(ui.Points.Select(p => p.activeSelf ? '*' : '-')),
+                new string('#', moves) + new string('-', Game.C_MAX_MOVES - moves), string.Concat(ui.Points.Select(p => p.activeSelf ? '*' : '-')),
                 ui.Bomb.isEnabled ? "ready" : "locked", s.Game.SoundButton.spriteName);
             sb.AppendLine("  0 1 2 3 4 5 6");
             for (int r = 0; r < 7; r++)
